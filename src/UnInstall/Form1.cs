@@ -59,7 +59,7 @@ namespace Uninstall
                     for (i = 0; i < ps.Threads.Count; i++)
                     {
                         // スレッドの解放
-                        ps.Threads[i].Dispose();
+                        ps.Threads[i]?.Dispose();
                     }
                     ps.Kill();
                 }
