@@ -31,7 +31,7 @@ namespace Uninstall
             IntPtr hWnd = FindWindow(null, "P2 Heart Blood Pressure Monitor");
             if (hWnd != IntPtr.Zero)
             {
-                PostMessage(hWnd, 0x10 , IntPtr.Zero, IntPtr.Zero);//WM_CLOSE
+                PostMessage(hWnd, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
             }
 
             using (Process p = new Process())
