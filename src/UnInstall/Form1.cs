@@ -51,8 +51,7 @@ namespace Uninstall
         private void killProcess(String ApplicationName)
         {
             int i;
-            Process[] p = Process.GetProcesses();
-            foreach (Process ps in p)
+            foreach (Process ps in Process.GetProcesses())
             {
                 if (ps.ProcessName.ToLower() + ".exe" == ApplicationName.ToLower() + ".exe")
                 {
