@@ -53,7 +53,7 @@ namespace Uninstall
             int i;
             foreach (Process ps in Process.GetProcesses())
             {
-                if (ps.ProcessName.ToLower() + ".exe" == ApplicationName.ToLower() + ".exe")
+                if (ps.ProcessName.ToLower() == ApplicationName.ToLower())
                 {
                     for (i = 0; i < ps.Threads.Count; i++)
                     {
